@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[DisallowMultipleComponent]
+internal class SteamManager : MonoBehaviour
+{
+
+
+
+}
