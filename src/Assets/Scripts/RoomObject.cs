@@ -19,7 +19,7 @@ public class RoomObject : MonoBehaviour {
     public AudioClip swoosh;
     public AudioSource audioSource;
 
-    public int textFadeIn; // -1 = fade out, 1 = fade in, 0 = nothing
+    public float textFadeIn; // -1 = fade out, 1 = fade in, 0 = nothing
     
     public bool isSelected;
     public bool isContainer;

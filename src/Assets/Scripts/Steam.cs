@@ -24,9 +24,13 @@ public class SteamScript : MonoBehaviour
     }
     public void UnlockAchievement(string achievement)
     {
+        SteamUserStats.SetAchievement(achievement);
+        SteamUserStats.StoreStats();
     }
     public static void ResetAchievements()
     {
+        SteamUserStats.ResetAllStats(true);
+        SteamUserStats.StoreStats();
     }
     // Start is called before the first frame update
     void Start()
