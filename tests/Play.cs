@@ -31,6 +31,16 @@ public abstract class Play : IDisposable
         foreach (string c in commands) game.Run(c);
     }
 
+    // Lets game time pass until the condition holds, failing past the time given.
+    protected void Until(Func<bool> condition, float seconds = 120f)
+    {
+        for (float t = 0; !condition(); t += Time.deltaTime)
+        {
+            Assert.True(t < seconds, "timed out");
+            game.Frame();
+        }
+    }
+
     protected string Output => output.ToString();
     protected static string Scene => SceneManager.GetActiveScene().name;
     protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
