@@ -22,7 +22,7 @@ namespace UnityEngine
         bool playing, paused;
         float startTime, pausedAt;
 
-        public bool isPlaying => playing && !paused && (loop || Time.time - startTime < clip.length);
+        public bool isPlaying => playing && !paused && clip != null && (loop || Time.time - startTime < clip.length);
 
         public void Play() => PlayDelayed(0f);
 

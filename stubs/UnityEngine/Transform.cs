@@ -19,6 +19,7 @@ namespace UnityEngine
             get => parentTransform;
             set
             {
+                if (value == parentTransform) return;
                 Vector3 p = position, s = lossyScale;
                 Quaternion r = rotation;
                 parentTransform?.children.Remove(this);
