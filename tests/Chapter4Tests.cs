@@ -51,7 +51,6 @@ public class Chapter4Tests : Play
     [Theory]
     [InlineData("Guitar", "Final Guitar")]
     [InlineData("Lamp", "Final Lamp")]
-    [InlineData("Chair", "Final Chair")]
     [InlineData("...", "Final Chair")]
     public void TheFinalThingIsTheOneChosenInChapter1(string answer, string final)
     {

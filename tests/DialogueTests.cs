@@ -37,6 +37,21 @@ public class DialogueTests : Play
     }
 
     [Fact]
+    public void TheTwoLinesOfChapter4Chunk14CannotBeSkipped()
+    {
+        Begin("Chapter 4");
+        Do("key Escape", "click Skippable", "key Escape");
+        Assert.True(logic.skippableStatus);
+        logic.ChunkPlayer("Chapter4/Chunk14");
+        Do("wait 0.1", "key Space");
+        Assert.Equal("4.14.1", logic.lineId);
+        Until(() => logic.lineId == "4.14.2");
+        Do("key Return");
+        Assert.Equal("4.14.2", logic.lineId);
+        Assert.True(logic.isPlaying);
+    }
+
+    [Fact]
     public void EscapePausesAndResumesButNotDuringAQuestion()
     {
         Begin("Chapter 1");
