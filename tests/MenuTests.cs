@@ -13,11 +13,10 @@ public class MenuTests : Play
         Do("click Play", "wait 3.5", "key Space", "wait 0.3");
         Assert.Contains("is an interactive short story.", disclaimer.text);
         Assert.DoesNotContain("It is not", disclaimer.text);
-        Do("wait 12");
-        Assert.Contains("We hope you enjoy it.", disclaimer.text);
+        Until(() => disclaimer.text.Contains("We hope you enjoy it."), 10f);
+        Do("wait 2.9");
         Assert.False(Find<MenuController>().music.isPlaying);
-        Do("wait 4");
-        Assert.Equal("Chapter 1", Scene);
+        Until(() => Scene == "Chapter 1", 3f);
     }
 
     [Fact]
