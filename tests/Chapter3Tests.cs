@@ -74,10 +74,11 @@ public class Chapter3Tests : Play
     }
 
     [Fact]
-    public void AnsweringNoKeepsThePlayerInTheRoom()
+    public void AnAreYouSureLeftUnansweredIsNoAndKeepsThePlayerInTheRoom()
     {
         ToTheTutorial();
-        Do("key Tab", "look Front Door", "click", "wait 2", "click Answer2", "wait 10");
+        Do("key Tab", "look Front Door", "click", "wait 2", "show", "wait 17.6");
+        Assert.Contains("button Answer2: No", Output);
         Assert.Equal("Chapter 3", Scene);
         Assert.False(Find<Chapter3_logic>().gettingAir);
         Assert.DoesNotContain("subtitle: I need to get out of here.", Output);
