@@ -15,8 +15,8 @@ public static partial class Scenes
         (music.clip, music.loop, music.volume) = (logic.backgroundMusicNormal, true, 0.2f);
         music.Play();
         logic.objectSoundPlayer = Audio(logic.gameObject);
-        logic.helpText = HelpText("Help Text", "Press Tab to take out the phone", false);
-        logic.helpText2 = HelpText("Help Text 2", "Click on things to pick them up or use them", true);
+        logic.helpText = Text("Help Text", "Press Tab to take out the phone", active: false);
+        logic.helpText2 = Text("Help Text 2", "Click on things to pick them up or use them");
 
         // Before the call the phone shows its regular background and the listen button, not yet usable.
         Phone phone = logic.phone = PhoneObject(c);

@@ -14,7 +14,7 @@ public static partial class Scenes
         logic.chapterPanel = c.panel;
         (logic.ambience, logic.pouring) = (Clip("ambience"), Clip("pouring"));
         (logic.regular, logic.voicemail, logic.angry) = (Clip("regular music"), Clip("voicemail music"), Clip("angry music"));
-        logic.helpText = HelpText("Help Text", "Press Tab or the right mouse button to take out the phone", false);
+        logic.helpText = Text("Help Text", "Press Tab or the right mouse button to take out the phone", active: false);
 
         // The room, on a circle around the player: the three ways out (usable from the tutorial on), the lamps, the guitar, the clock.
         RoomObject Placed(string name, int i)

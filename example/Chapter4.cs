@@ -16,7 +16,7 @@ public static partial class Scenes
         Chapter4_logic logic = Obj("Chapter4_logic").AddComponent<Chapter4_logic>();
         logic.chapterPanel = c.panel;
         logic.cursor = c.crosshair.GetComponent<Image>();
-        logic.helpText = HelpText("Help Text", "Press Tab to take out the phone", false);
+        logic.helpText = Text("Help Text", "Press Tab to take out the phone", active: false);
         logic.dedication = Text("Dedication", "For everyone who has lost a friend");
         logic.dedication.color = new Color(1f, 1f, 1f, 0f);
         logic.effectAudioSource = Audio(Obj("Effects"));

@@ -98,8 +98,6 @@ public static partial class Scenes
         return new Vector3(radius * (float)Math.Sin(a), y, radius * (float)Math.Cos(a));
     }
 
-    public static Text HelpText(string name, string text, bool active) => Text(name, text, active: active);
-
     // The wall clock: a RoomObject "Clock" with its three arrows, starting at the given time.
     public static Clock WallClock(Vector3 at, float hour, float minute, float second)
     {
