@@ -12,7 +12,7 @@ public static partial class Scenes
         logic.chapterPanel = c.panel;
         (logic.backgroundMusicNormal, logic.backgroundMusicDisappointed, logic.keysAndDoor) = (Clip("music normal"), Clip("music disappointed"), Clip("keys and door"));
         AudioSource music = c.logic.backgroundMusic;
-        (music.clip, music.loop, music.volume) = (logic.backgroundMusicNormal, true, 0.2f);
+        (music.clip, music.volume) = (logic.backgroundMusicNormal, 0.2f);
         music.Play();
         logic.objectSoundPlayer = Audio(logic.gameObject);
         logic.helpText = Text("Help Text", "Press Tab to take out the phone", active: false);
@@ -26,7 +26,7 @@ public static partial class Scenes
         phone.listenButton.interactable = false;
         phone.listenButton.onClick.AddListener(phone.AcceptCall);
 
-        const int n = 20;
+        const int n = 22;
         int slot = 0;
         RoomObject Thing(string name, bool takeable = false, bool container = false)
         {
@@ -55,7 +55,7 @@ public static partial class Scenes
         logic.missingPillow = Obj("Missing Pillow", bed.gameObject, active: false);
         logic.foodFlakesLater = Obj("Food Flakes Later", fishTank.gameObject, active: false);
 
-        logic.roomObjects = new[] { "Striped Shirt", "Pillow", "Wine Bottle", "Whiskey Bottle", "Pizza Box", "Book Mess" }
+        logic.roomObjects = new[] { "Striped Shirt", "Pillow", "Wine Bottle", "Wine Bottle", "Whiskey Bottle", "Pizza Box", "Pizza Box", "Book Mess" }
             .Select(name => Thing(name, takeable: true))
             .Concat(new[] { Thing("Food Flakes Mess"), Thing("Sheets"), Thing("Food Flakes", takeable: true) }).ToList();
         logic.foodFlakes = logic.roomObjects.Last().gameObject;

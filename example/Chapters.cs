@@ -33,7 +33,7 @@ public static partial class Scenes
         c.logic.audioSource = Audio(logicObject);
         c.logic.subtitles = Text("Subtitles", "");
         c.logic.audioClips = VoiceClips("Chapter" + n);
-        c.logic.backgroundMusic = Audio(Obj("Background Music", logicObject));
+        c.logic.backgroundMusic = Audio(Obj("Background Music", logicObject), loop: true);
 
         GameObject decisionsObject = Obj("Decisions");
         Decisions d = c.decisions = decisionsObject.AddComponent<Decisions>();

@@ -8,6 +8,7 @@ using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.FirstPerson;
+using UnityStandardAssets.ImageEffects;
 using Object = UnityEngine.Object;
 
 public class Game
@@ -48,6 +49,7 @@ public class Game
             Object.FindObjectOfType<MenuLogic>().LoadChapter(chapter);
         else
             throw new ArgumentException("no such scene: " + scene);
+        Frame();
         Frame();
     }
 
@@ -112,10 +114,16 @@ public class Game
         Button button = Engine.AllObjects.Where(o => o.name == name).Select(o => o.GetComponent<Button>())
             .Where(b => b != null).OrderByDescending(Shown).FirstOrDefault();
         if (button == null) output.WriteLine("no button " + name);
-        else if (!Shown(button)) output.WriteLine(name + " is hidden");
-        else if (!button.interactable) output.WriteLine(name + " is not interactable");
-        else button.onClick.Invoke();
+        else if (Takes(button, name)) button.onClick.Invoke();
         Frame();
+    }
+
+    // A control takes the player's input only while it is shown and interactable and the cursor is visible.
+    bool Takes(Selectable control, string name)
+    {
+        string refused = !Shown(control) ? " is hidden" : !control.interactable ? " is not interactable" : !Cursor.visible ? ": the cursor is hidden" : null;
+        if (refused != null) output.WriteLine(name + refused);
+        return refused == null;
     }
 
     void Turn(string name, bool walk)
@@ -133,12 +141,13 @@ public class Game
         for (int i = 0; i < 1500 && player.walking && !quit; i++) Frame();
     }
 
-    void Set<T>(string args, Action<T, float> set) where T : Component
+    void Set<T>(string args, Action<T, float> set) where T : Selectable
     {
         int cut = args.LastIndexOf(' ');
-        T control = cut < 0 ? null : Find(args.Substring(0, cut).Trim('"'))?.GetComponent<T>();
+        string name = cut < 0 ? args : args.Substring(0, cut).Trim('"');
+        T control = cut < 0 ? null : Find(name)?.GetComponent<T>();
         if (control == null) { output.WriteLine("no " + typeof(T).Name.ToLower() + " " + args); return; }
-        set(control, Number(args.Substring(cut + 1)));
+        if (Takes(control, name)) set(control, Number(args.Substring(cut + 1)));
         Frame();
     }
 
@@ -183,8 +192,11 @@ public class Game
         foreach (Light l in go.GetComponentsInChildren<Light>(true))
             output.WriteLine($"  light {(l.enabled && l.gameObject.activeInHierarchy ? "on" : "off")}, intensity {l.intensity:F2}, {l.color}");
         if (go.GetComponent<Graphic>() is Graphic g)
-            output.WriteLine($"  {(g is Text x ? "text \"" + x.text + "\", " : "")}color {g.color}, alpha {g.crossFadeAlpha:F2}");
+            output.WriteLine($"  {(g is Text x ? "text \"" + x.text + "\", " : "")}color {g.color}, alpha {g.crossFadeAlpha:F2}"
+                + (g is Image ? $", size {g.rectTransform.sizeDelta.x:F0} x {g.rectTransform.sizeDelta.y:F0}" : ""));
         if (go.GetComponent<AudioSource>() is AudioSource a)
-            output.WriteLine($"  audio {a.clip?.name ?? "none"}, {(a.isPlaying ? "playing" : "not playing")}, volume {a.volume:F2}");
+            output.WriteLine($"  audio {a.clip?.name ?? "none"}, {(a.isPlaying ? "playing" : "not playing")}, volume {a.volume:F2}{(a.mute ? ", muted" : "")}");
+        if (go.GetComponent<Fisheye>() is Fisheye f)
+            output.WriteLine($"  fisheye strength {f.strengthX:F3} x {f.strengthY:F3}");
     }
 }

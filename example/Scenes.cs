@@ -103,7 +103,7 @@ public static partial class Scenes
 
         GameObject settingsObject = Obj("Settings");
         Settings settings = settingsObject.AddComponent<Settings>();
-        settings.mainPanel = Image("Settings Panel", settingsObject, false, Color.black);
+        settings.mainPanel = Image("Settings Panel", null, false, Color.black);
         settings.mainMenuButton = Button("Main Menu", "Main Menu", settings.MainMenuHelper, settingsObject, false);
         GameObject list = Obj("Resolutions List", settingsObject, active: false);
         settings.availableResolutions = list.AddComponent<Dropdown>();

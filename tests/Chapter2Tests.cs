@@ -16,7 +16,9 @@ public class Chapter2Tests : Play
         Assert.Contains("label Wardrobe: Wardrobe", Output);
         Put("Pillow", "Bed");
         Put("Wine Bottle", "Trash Can");
+        Put("Wine Bottle", "Trash Can");
         Put("Whiskey Bottle", "Trash Can");
+        Put("Pizza Box", "Trash Can");
         Put("Pizza Box", "Trash Can");
         Put("Book Mess", "Bookcase");
         Do("look Sheets", "click", "wait 4.5", "look Food Flakes Mess", "click", "wait 6.5");
@@ -25,6 +27,7 @@ public class Chapter2Tests : Play
         Assert.True(Named("Missing Pillow").activeSelf && Named("Clean Bed").activeSelf && Named("Food Flakes Later").activeSelf);
         Assert.Equal("Bookcase Full", Named("Bookcase").GetComponent<SpriteRenderer>().sprite.name);
         Assert.Contains("subtitle: There you go, Henry. Dinner is served.", Output);
+        Assert.All(new[] { "Empty wine bottles.", "Old pizza boxes." }, line => Assert.Equal(2, Output.Split(line).Length));
 
         Do("wait 70", "show", "key Tab", "show", "click Listen", "wait 8.5", "click Answer1", "wait 14");
         Assert.Contains("text Help Text: Press Tab to take out the phone", Output);

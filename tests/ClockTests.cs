@@ -8,7 +8,7 @@ public class ClockTests : Play
     {
         game.Start("Chapter 2");
         Clock clock = Find<Clock>();
-        Do("wait 10");
+        Do("wait 9.98");
         Assert.Equal(6f * clock.second, clock.secondArrow.transform.localEulerAngles.z, 0);
         Assert.Equal(10f, clock.second, 1);
         Do("key Escape", "wait 5");

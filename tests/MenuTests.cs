@@ -10,7 +10,7 @@ public class MenuTests : Play
     {
         game.Start("Menu");
         Text disclaimer = Find<Disclaimer>().disclaimerText;
-        Do("click Play", "wait 3.5", "key Space", "wait 0.3");
+        Do("click Play", "wait 3.5", "key Space", "wait 0.8");
         Assert.Contains("is an interactive short story.", disclaimer.text);
         Assert.DoesNotContain("It is not", disclaimer.text);
         Until(() => disclaimer.text.Contains("We hope you enjoy it."), 10f);

@@ -24,7 +24,10 @@ namespace UnityEngine
 
         public bool isPlaying => playing && !paused && clip != null && (loop || Time.time - startTime < clip.length);
 
-        public void Play() => PlayDelayed(0f);
+        public void Play()
+        {
+            if (paused) UnPause(); else PlayDelayed(0f);
+        }
 
         public void PlayDelayed(float delay)
         {
