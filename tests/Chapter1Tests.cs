@@ -61,6 +61,20 @@ public class Chapter1Tests : Play
     }
 
     [Fact]
+    public void WithoutAPhoneASelectedTakeableThingIsTaken()
+    {
+        Begin();
+        Answer("Answer1");
+        Answer("Answer1");
+        Answer("Answer2");
+        Until(() => chapter.guitar_abstract.gameObject.activeSelf);
+        chapter.guitar_abstract.takeable = true;
+        chapter.guitar_abstract.gameObject.AddComponent<SpriteRenderer>();
+        Do("look Guitar Abstract", "click");
+        Assert.Equal(Find<MyCamera>().transform, chapter.guitar_abstract.transform.parent);
+    }
+
+    [Fact]
     public void KeysGrowShrinkAndRecolourTheThing()
     {
         Begin();
@@ -70,9 +84,9 @@ public class Chapter1Tests : Play
         Until(() => chapter.lamp.gameObject.activeSelf);
         float scale = chapter.lamp.transform.localScale.x;
         Do("key O");
-        Assert.Equal(scale + 0.1f, chapter.lamp.transform.localScale.x, 3);
+        Assert.Equal(scale + 0.1f * Time.deltaTime, chapter.lamp.transform.localScale.x, 5);
         Do("key I");
-        Assert.Equal(scale, chapter.lamp.transform.localScale.x, 3);
+        Assert.Equal(scale, chapter.lamp.transform.localScale.x, 5);
         MeshRenderer lamp = chapter.lamp.GetComponent<MeshRenderer>();
         Do("key Q");
         Assert.Equal("Blue Wood", lamp.sharedMaterial.name);

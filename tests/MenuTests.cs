@@ -47,6 +47,7 @@ public class MenuTests : Play
 
         new Game(System.IO.TextWriter.Null).Start("Menu");
         Assert.Equal((1280, 800), (Screen.width, Screen.height));
+        Assert.Equal((1280, 800), (PlayerPrefs.GetInt("current_screen_width"), PlayerPrefs.GetInt("current_screen_height")));
     }
 
     [Fact]

@@ -66,11 +66,11 @@ public class Chair : MonoBehaviour {
 			ChairGrow(growing);
 		if (Input.GetKey(KeyCode.O))
 		{
-			transform.localScale += new Vector3 (0.1f, 0.1f, 0.1f);
+			transform.localScale += new Vector3 (0.1f, 0.1f, 0.1f) * Time.deltaTime;
 		}
 		if (Input.GetKey(KeyCode.I))
 		{
-			transform.localScale -= new Vector3 (0.1f, 0.1f, 0.1f);
+			transform.localScale -= new Vector3 (0.1f, 0.1f, 0.1f) * Time.deltaTime;
 		}
 		if (Input.GetKey(KeyCode.Q))
 		{

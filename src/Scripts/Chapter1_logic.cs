@@ -347,16 +347,20 @@ public class Chapter1_logic : MonoBehaviour {
 		chapterPanel.FadeOut ();
 		
 		//playerQuestionAnswer written to diary
-		menuLogic.box = decisions.box;
-		menuLogic.tii = decisions.tii;
-		menuLogic.thing = decisions.thing;
-		menuLogic.opinion = decisions.opinion;
+		if(menuLogic!= null)
+		{
+			menuLogic.box = decisions.box;
+			menuLogic.tii = decisions.tii;
+			menuLogic.thing = decisions.thing;
+			menuLogic.opinion = decisions.opinion;
+		}
 		
 		//moves on to next chapter
 		yield return new WaitForSeconds (2f);
 		yield return new WaitUntil(()=> logic.audioSource.isPlaying==false);
 
-		menuLogic.LoadChapter(2);
+		if(menuLogic!= null)
+			menuLogic.LoadChapter(2);
 	}
 
 	void Update()

@@ -72,14 +72,18 @@ namespace UnityEngine
         public static Resolution[] resolutions => modes.Select(m => new Resolution { width = m.w, height = m.h, refreshRate = 60 }).ToArray();
         public static int width { get; private set; }
         public static int height { get; private set; }
+        static (int w, int h)? pending;
 
-        public static void SetResolution(int w, int h, bool fullscreen)
+        // As in Unity, the new size shows from the next frame on.
+        public static void SetResolution(int w, int h, bool fullscreen) => pending = (w, h);
+
+        internal static void EndFrame()
         {
-            width = w;
-            height = h;
+            if (pending is (int w, int h)) (width, height) = (w, h);
+            pending = null;
         }
 
-        internal static void Reset() => SetResolution(1024, 768, true);
+        internal static void Reset() => (width, height, pending) = (1024, 768, null);
     }
 
     // Kept in a file, so that the values last to the next run.

@@ -393,12 +393,14 @@ public class Chapter3_logic : MonoBehaviour {
 		CheckObjects2();
 		
 		// Send blackjack info over
-		menuLogic.areyousure = decisions.areyousure;
+		if (menuLogic != null)
+			menuLogic.areyousure = decisions.areyousure;
 		
 		yield return new WaitForSeconds(3f);
 		yield return new WaitUntil(() => logic.audioSource.isPlaying == false);
 		
-		menuLogic.LoadChapter(4);
+		if (menuLogic != null)
+			menuLogic.LoadChapter(4);
 	}
 	
 	// Chat stuff!
@@ -500,6 +502,7 @@ public class Chapter3_logic : MonoBehaviour {
 					 break;
 				}
 			}
+			if (currentObject == null)
 			for (int i = 0; i < otherObjects.Count; i++) {
 				if (otherObjects[i].toProcess) {
 					currentObject = otherObjects[i];

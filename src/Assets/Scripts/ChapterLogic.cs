@@ -349,7 +349,7 @@ public class ChapterLogic : MonoBehaviour
         }
 
         if (skippableStatus)
-            if (isPlaying && lineId != "4.14.1" && lineId != "4.14.2")
+            if (isPlaying && !paused && lineId != "4.14.1" && lineId != "4.14.2")
                 if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Return))
                     lineSkipped = true;
 
@@ -390,6 +390,8 @@ public class ChapterLogic : MonoBehaviour
             {
                 decisions.Unfreeze();
                 paused = false;
+                if (isPlaying)
+                    subtitles.text = lineText;
                 Cursor.visible = false;
                 Cursor.lockState = CursorLockMode.Locked;
                 options.FadeOut();

@@ -53,7 +53,7 @@ public class Resolutions : MonoBehaviour {
 			screenHeight = goodResolutions[goodResolutions.Count-1].height;
 		}
 		Screen.SetResolution(screenWidth,screenHeight,true);
-		ResolutionWrite(Screen.width,Screen.height);
+		ResolutionWrite(screenWidth,screenHeight);
 	}
 	public void ResolutionWrite(int x, int y)
 	{

@@ -565,7 +565,7 @@ public class RoomObject : MonoBehaviour {
                 if (phone != null && !chapterLogic.paused && isSelected && !phone.on) {
                     toProcess = true;
                 }
-                if (takeable && !chapterLogic.isPlaying && isSelected && !inUse && !myCamera.holdingObject && !phone.on
+                if (takeable && !chapterLogic.isPlaying && isSelected && !inUse && !myCamera.holdingObject && (phone == null || !phone.on)
                     && !chapterLogic.paused) {
                     keyObject = true;
 

@@ -455,13 +455,15 @@ public class Chapter2_logic : MonoBehaviour
 
         yield return new WaitForSeconds(1.5f);
         chapterPanel.FadeOut();
-        menuLogic.compassion = decisions.compassion;
+        if (menuLogic != null)
+            menuLogic.compassion = decisions.compassion;
         CheckObjects1();
 
         yield return new WaitForSeconds(3f);
         yield return new WaitUntil(delegate { return logic.audioSource.isPlaying == false; });
 
-        menuLogic.LoadChapter(3);
+        if (menuLogic != null)
+            menuLogic.LoadChapter(3);
     }
 
     IEnumerator PlayPromptToHurry()
@@ -502,6 +504,7 @@ public class Chapter2_logic : MonoBehaviour
                     break;
                 }
             }
+            if (currentObject == null)
             for (int i = 0; i < otherObjects.Count; i++)
             {
                 if (otherObjects[i].toProcess)
