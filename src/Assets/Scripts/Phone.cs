@@ -77,8 +77,6 @@ public class Phone : MonoBehaviour {
 	public GameObject cursorFPS;
 	// to check for death
 	ChapterLogic chapterLogic;
-	static Dictionary<string, int> ax;
-	static Dictionary<string, int> ay;
 
 	private void Awake()
 	{

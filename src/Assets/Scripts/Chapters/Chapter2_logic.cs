@@ -75,7 +75,6 @@ public class Chapter2_logic : MonoBehaviour
     //업적관리 선언
     public float waitAchievementTimer;
     private bool waitAchievement;
-    private static Dictionary<string, int> aw;
 
     void CheckObjects1()
     {
