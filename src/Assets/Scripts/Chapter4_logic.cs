@@ -116,21 +116,21 @@ public class Chapter4_logic : MonoBehaviour
     #region FINAL_FUNCTIONS
     void MakeKeyObject(string s, bool t)
     {
-        RoomObject[] allMeshes = FindObjectsOfType<RoomObject>();
-        for (int i = 0; i < allMeshes.Length; i++)
+        RoomObject[] objects = FindObjectsOfType<RoomObject>();
+        for (int i = 0; i < objects.Length; i++)
         {
-            if (allMeshes[i].name == s)
+            if (objects[i].name == s)
             {
-                allMeshes[i].keyObject = t;
+                objects[i].keyObject = t;
                 if (t)
                 {
-                    allMeshes[i].textFadeIn = 1.0f;
-                    allMeshes[i].frontSide.SetActive(true);
-                    allMeshes[i].backSide.SetActive(true);
+                    objects[i].textFadeIn = 1.0f;
+                    objects[i].frontSide.SetActive(true);
+                    objects[i].backSide.SetActive(true);
                 }
                 else
                 {
-                    allMeshes[i].textFadeIn = -1.0f;
+                    objects[i].textFadeIn = -1.0f;
                 }
             }
         }
@@ -158,14 +158,14 @@ public class Chapter4_logic : MonoBehaviour
         {
             ro.toProcess = false;
             currentObject = null;
-            AudioSource thisClock = ro.GetComponent<AudioSource>();
-            if (thisClock.mute)
+            AudioSource radio = ro.GetComponent<AudioSource>();
+            if (radio.mute)
             {
-                thisClock.mute = false;
+                radio.mute = false;
             }
             else
             {
-                thisClock.mute = true;
+                radio.mute = true;
             }
             
         }
@@ -646,15 +646,15 @@ public class Chapter4_logic : MonoBehaviour
         finalObject.SetActive(true);
         MakeKeyObject(finalObject.name, true);
 
-        RoomObject[] allMeshes = FindObjectsOfType<RoomObject>();
+        RoomObject[] objects = FindObjectsOfType<RoomObject>();
         lightsOut = true;
 
-        for (int i = 0; i < allMeshes.Length; i++)
+        for (int i = 0; i < objects.Length; i++)
         {
-            if (allMeshes[i].name != finalObject.name)
+            if (objects[i].name != finalObject.name)
             {
-                allMeshes[i].keyObject = false;
-                allMeshes[i].textFadeIn = -1.0f;
+                objects[i].keyObject = false;
+                objects[i].textFadeIn = -1.0f;
             }
         }
 

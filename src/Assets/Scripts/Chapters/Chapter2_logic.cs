@@ -184,22 +184,22 @@ public class Chapter2_logic : MonoBehaviour
 
     private void MakeKeyObject(string s, bool t)
     {
-        RoomObject[] g = FindObjectsOfType<RoomObject>();
-        for (int i = 0; i < g.Length; i++)
+        RoomObject[] objects = FindObjectsOfType<RoomObject>();
+        for (int i = 0; i < objects.Length; i++)
         {
-            if (g[i].name == s)
+            if (objects[i].name == s)
             {
-                g[i].keyObject = t;
-                g[i].stillUsable = t;
+                objects[i].keyObject = t;
+                objects[i].stillUsable = t;
                 if (t)
                 {
-                    g[i].textFadeIn = 1;
-                    g[i].frontSide.SetActive(true);
-                    g[i].backSide.SetActive(true);
+                    objects[i].textFadeIn = 1;
+                    objects[i].frontSide.SetActive(true);
+                    objects[i].backSide.SetActive(true);
                 }
                 else
                 {
-                    g[i].textFadeIn = -1;
+                    objects[i].textFadeIn = -1;
                 }
             }
         }
