@@ -287,8 +287,7 @@ public class Chapter3_logic : MonoBehaviour {
 		yield return new WaitUntil(() => !logic.isPlaying);
 		lightChange = true;
 
-		RoomObject[] ros = FindObjectsOfType<RoomObject>();
-		foreach (RoomObject ro in ros) {
+		foreach (RoomObject ro in FindObjectsOfType<RoomObject>()) {
 			ro.TurnAngry();
 		}
 

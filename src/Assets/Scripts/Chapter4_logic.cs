@@ -443,8 +443,7 @@ public class Chapter4_logic : MonoBehaviour
         Henry.transform.parent = null;
 
         fishTank.layer = 8;
-        TextMesh[] fishText = fishTank.GetComponentsInChildren<TextMesh>();
-        foreach (TextMesh tm in fishText)
+        foreach (TextMesh tm in fishTank.GetComponentsInChildren<TextMesh>())
         {
             tm.text = "";
         }
@@ -463,8 +462,7 @@ public class Chapter4_logic : MonoBehaviour
         yield return new WaitUntil(() => holdingHenry == true);
 
         fishTank.layer = 0;
-        TextMesh[] fishText2 = fishTank.GetComponentsInChildren<TextMesh>();
-        foreach (TextMesh tm in fishText2)
+        foreach (TextMesh tm in fishTank.GetComponentsInChildren<TextMesh>())
         {
             tm.text = "Fish Tank\n(that she tapped slightly\nwhile talking with Henry)";
         }

@@ -160,18 +160,15 @@ public class ChapterLogic : MonoBehaviour
             // could add to .xml to insert more parameters, but this is good enough
             if (el.SelectSingleNode("Line_character").InnerText == "Ted")
             {
-                Color subColor = Color.white;
-                subtitles.color = subColor;
+                subtitles.color = Color.white;
             }
             else if (el.SelectSingleNode("Line_character").InnerText == "Molly")
             {
-                Color subColor = new Color(33f / 256f, 193f / 256f, 90f / 256f);
-                subtitles.color = subColor;
+                subtitles.color = new Color(33f / 256f, 193f / 256f, 90f / 256f);
             }
             else
             {
-                Color subColor = new Color(189f / 256f, 189f / 256f, 189f / 256f);
-                subtitles.color = subColor;
+                subtitles.color = new Color(189f / 256f, 189f / 256f, 189f / 256f);
             }
 
             subtitles.text = lineText;

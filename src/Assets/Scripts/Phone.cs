@@ -498,8 +498,7 @@ public class Phone : MonoBehaviour {
 	
 	void BlockButtons()
 	{
-		Button[] allButtons = GetComponentsInChildren<Button>();
-		foreach (Button b in allButtons)
+		foreach (Button b in GetComponentsInChildren<Button>())
 		{
 			if (b.interactable)
 			{

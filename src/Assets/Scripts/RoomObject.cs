@@ -457,9 +457,7 @@ public class RoomObject : MonoBehaviour {
 
                     for (int i = 0; i < mrs.Length; i++) {
                         if (mrs[i] != null) {
-                            var materials = mrs[i].materials;
-
-                            foreach (var m in materials) {
+                            foreach (var m in mrs[i].materials) {
                                 if (gameObject.tag != "Final") {
                                     m.color -= new Color(0f, 0f, 0f, 1.25f * Time.deltaTime);
                                 } else {

@@ -34,7 +34,7 @@ public class Settings : MonoBehaviour
                 Dropdown.OptionData option = new Dropdown.OptionData();
                 string res = resolutions.goodResolutions[i].ToString();
                 option.text = res.Remove(res.IndexOf('@')-1);
-                float actualRatio = ((float)resolutions.goodResolutions[i].width / (float)resolutions.goodResolutions[i].height);
+                float actualRatio = (float)resolutions.goodResolutions[i].width / resolutions.goodResolutions[i].height;
                 if (actualRatio >= 1.77f && actualRatio <= 1.78f)
                 {
                     option.text += " (16:9)";
